@@ -7,6 +7,7 @@ namespace StyleBuilderUI
 	using System.IO;
 
 	using style_maker;
+	using MLocalizer = Microsoft.StylusInternational.Localization.Localizer;
 
 	public partial class ApplicationController
 	{
@@ -214,6 +215,60 @@ namespace StyleBuilderUI
 				// The file can be written, so let the dialog close.
 				e.Cancel = false;
 			}
+		}
+
+		/// <summary>
+		/// Shows the save warnings that apply (blank strokes, no style name) and the user has not
+		/// turned off. Returns false when the user cancels the save.
+		/// </summary>
+		protected bool CheckDocumentBeforeSave()
+		{
+			bool warn_blanks = false;
+			if (style_maker_app_.GetPreference("WarnWhenSaveWithBlanks", true))
+			{
+				int all_strokes, blank_strokes;
+				unsafe
+				{
+					style_maker_app_.GetCountOfStrokesInDocument(&all_strokes, &blank_strokes);
+				}
+				warn_blanks = blank_strokes > 0;
+			}
+			bool warn_no_name = style_maker_app_.GetPreference("WarnWhenSaveNoNameStyle", true) &&
+								String.IsNullOrEmpty(style_maker_app_.GetStyleName());
+
+			if (!warn_blanks && !warn_no_name)
+				return true;
+
+			DlgSaveWarnings dlg = new DlgSaveWarnings(warn_blanks, warn_no_name);
+			if (dlg.ShowDialog() != DialogResult.OK)
+				return false;
+
+			if (warn_blanks)
+				style_maker_app_.SetPreference("WarnWhenSaveWithBlanks", dlg.ShowBlankStrokesWarning);
+			if (warn_no_name)
+				style_maker_app_.SetPreference("WarnWhenSaveNoNameStyle", dlg.ShowNoNameWarning);
+			return true;
+		}
+
+		/// <summary>
+		/// Writes the style to the file and makes it the document's file. A file that can't be
+		/// written is told to the user; the document then keeps its name and dirty state.
+		/// </summary>
+		protected void SaveStyleAs(String filename)
+		{
+			try
+			{
+				style_maker_app_.SaveStyleToFile(filename);
+			}
+			catch (Exception e)
+			{
+				String error_fmt = MLocalizer.TheLocalizer.LocalizedString("Could not save {0}: {1}");
+				MessageBox.Show(String.Format(error_fmt, filename, e.Message), "",
+								MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return;
+			}
+			style_maker_app_.ResetDocumentFilename(filename);
+			style_maker_app_.ResetDocumentDirtyState();
 		}
 
 		#region fields

@@ -3,6 +3,7 @@ namespace StyleBuilderUI
 	using System;
 	using System.ComponentModel;
 	using System.Windows.Forms;
+	using MLocalizer = Microsoft.StylusInternational.Localization.Localizer;
 
 	/// <summary>
 	/// Asks for a stroke length that must be a multiple of 4 from 4 to 8192.

@@ -14,17 +14,18 @@ namespace StyleBuilderUI
 		}
 
 		/// <summary>
-		/// Held in a field set by the caller; the radio buttons on the form do not update it.
+		/// True when the scale radio button is chosen, false for crop; setting it chooses one.
 		/// </summary>
 		public bool ResizeByScaling
 		{
 			get
 			{
-				return rs_by_scaling_;
+				return m_radioButtonScale.Checked;
 			}
 			set
 			{
-				rs_by_scaling_ = value;
+				m_radioButtonScale.Checked = value;
+				m_radioButtonCrop.Checked = !value;
 			}
 		}
 
@@ -136,7 +137,6 @@ namespace StyleBuilderUI
 		private System.Windows.Forms.RadioButton m_radioButtonCrop;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.CheckBox m_cbDontAsk;
-		private bool rs_by_scaling_ = false;
 
 		private System.ComponentModel.Container components = null;
 	}

@@ -3,6 +3,7 @@ namespace StyleBuilderUI
 	using System;
 	using System.ComponentModel;
 	using System.Windows.Forms;
+	using MLocalizer = Microsoft.StylusInternational.Localization.Localizer;
 
 
 	/// <summary>
@@ -212,6 +213,69 @@ namespace StyleBuilderUI
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Parses the group lengths: numbers separated by commas or spaces, each a multiple of 4
+		/// from 4 to 8192, at least one.
+		/// </summary>
+		protected void ValidateGroupLengthText(CancelEventArgs e)
+		{
+			string[] parts = combobox_stroke_length_.Text.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			uint[] lengths = new uint[parts.Length];
+			bool valid = parts.Length > 0;
+			for (int i = 0; valid && i < parts.Length; i++)
+			{
+				valid = UInt32.TryParse(parts[i], out lengths[i]) && lengths[i] - 4 <= (8192 - 4) && (lengths[i] & 3) == 0;
+			}
+
+			if (valid)
+			{
+				group_length_ = lengths;
+				error_provider_.SetError(combobox_stroke_length_, "");
+			}
+			else
+			{
+				e.Cancel = true;
+				error_provider_.SetError(combobox_stroke_length_, MLocalizer.TheLocalizer.LocalizedString("Each stroke length must be between 4 and 8192 and must be a multiple of 4."));
+			}
+		}
+
+		/// <summary>
+		/// Asks for the file and writes the template; the dialog closes only when it was written.
+		/// </summary>
+		protected void DoSaveTemplate()
+		{
+			CancelEventArgs validation = new CancelEventArgs();
+			ValidateGroupLengthText(validation);
+			if (validation.Cancel)
+				return;
+
+			SaveFileDialog dlg = new SaveFileDialog();
+			dlg.Filter = MLocalizer.TheLocalizer.LocalizedString("PNG images (*.png)|*.png");
+			dlg.DefaultExt = "png";
+			dlg.FileName = s_template_file_name_;
+			if (dlg.ShowDialog() != DialogResult.OK)
+				return;
+
+			bool saved;
+			unsafe
+			{
+				fixed (uint* lengths = group_length_)
+				{
+					saved = app_controller_.AppInterface.GenerateTemplate(dlg.FileName, StrokeWidth, NumStrokesPerGroup,
+																		  (uint)group_length_.Length, lengths);
+				}
+			}
+			if (saved)
+			{
+				DialogResult = DialogResult.OK;
+			}
+			else
+			{
+				MessageBox.Show(String.Format(MLocalizer.TheLocalizer.LocalizedString("Could not write the template {0}."), dlg.FileName),
+								"", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
+		}
 
 		/// <summary>
 		/// Create the name of the saved file.

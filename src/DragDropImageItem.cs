@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Drawing;
+using style_maker;
 
 namespace StyleBuilderUI
 {
@@ -11,8 +13,9 @@ namespace StyleBuilderUI
         /// </summary>
         protected class ImageData
         {
-            public ImageData(int collId, string imgName)
+            public ImageData(int collId, string imgName, Bitmap img)
             {
+                this.image = img;
                 this.collectionId = collId;
                 // Keeps its own copy of the name; a null name throws here, so callers must pass a
                 // string.
@@ -20,7 +23,13 @@ namespace StyleBuilderUI
             }
             public int    collectionId;
             public String imageName   ;
+            public Bitmap image;
         }
+
+        /// <summary>
+        /// The drag-and-drop format under which the items travel as a stream of UInt32.
+        /// </summary>
+        public static readonly string meDropFormat = "StyleBuilderImageItems";
 
         // lisof ImageData
         protected ArrayList m_items;
@@ -32,13 +41,13 @@ namespace StyleBuilderUI
             m_items = null;
         }
 
-        public void AddItem(int collectionId, string imgName)
+        public void AddItem(int collectionId, string imgName, Bitmap image = null)
         {
             if (m_items == null)
             {
                 m_items = new ArrayList();
             }
-            m_items.Add(new ImageData(collectionId, imgName));
+            m_items.Add(new ImageData(collectionId, imgName, image));
         }
 
         public int NumItems
@@ -70,6 +79,88 @@ namespace StyleBuilderUI
                     return ((ImageData)m_items[iItem]).imageName;
                 }
                 return null;
+            }
+        }
+
+        public Image GetImageAt(int iItem)
+        {
+            return (iItem >= 0 && iItem < NumItems) ? ((ImageData)m_items[iItem]).image : null;
+        }
+
+        /// <summary>
+        /// The items that carry an image.
+        /// </summary>
+        public uint ImportableItemCount
+        {
+            get
+            {
+                uint count = 0;
+                for (int i = 0; i < NumItems; i++)
+                {
+                    if (GetImageAt(i) != null)
+                        count++;
+                }
+                return count;
+            }
+        }
+
+        /// <summary>
+        /// True when the first image has no drawn pixel.
+        /// </summary>
+        public bool firstImageIsBlank
+        {
+            get { return GetImageAt(0) != null && StrokeImage.IsBlank((Bitmap)GetImageAt(0)); }
+        }
+
+        /// <summary>
+        /// Writes the items as: count, then per item its collection id, name length, name
+        /// characters, image width, image height and ARGB pixels row by row.
+        /// </summary>
+        public UInt32[] SaveToUIntStream()
+        {
+            ArrayList stream = new ArrayList();
+            stream.Add((UInt32)NumItems);
+            for (int i = 0; i < NumItems; i++)
+            {
+                ImageData data = (ImageData)m_items[i];
+                stream.Add((UInt32)data.collectionId);
+                stream.Add((UInt32)data.imageName.Length);
+                foreach (char c in data.imageName)
+                    stream.Add((UInt32)c);
+                int[] pixels = (data.image != null) ? StrokeImage.GetPixels(data.image) : new int[0];
+                stream.Add((UInt32)(data.image != null ? data.image.Width : 0));
+                stream.Add((UInt32)(data.image != null ? data.image.Height : 0));
+                foreach (int pixel in pixels)
+                    stream.Add((UInt32)pixel);
+            }
+            return (UInt32[])stream.ToArray(typeof(UInt32));
+        }
+
+        /// <summary>
+        /// Rebuilds the items from a stream written by SaveToUIntStream.
+        /// </summary>
+        public void LoadFromUIntStream(UInt32[] stream)
+        {
+            m_items = null;
+            int pos = 0;
+            int count = (int)stream[pos++];
+            for (int i = 0; i < count; i++)
+            {
+                int collectionId = (int)stream[pos++];
+                char[] name = new char[stream[pos++]];
+                for (int c = 0; c < name.Length; c++)
+                    name[c] = (char)stream[pos++];
+                int width = (int)stream[pos++];
+                int height = (int)stream[pos++];
+                Bitmap image = null;
+                if (width > 0 && height > 0)
+                {
+                    int[] pixels = new int[width * height];
+                    for (int p = 0; p < pixels.Length; p++)
+                        pixels[p] = (int)stream[pos++];
+                    image = StrokeImage.FromPixels(pixels, width, height);
+                }
+                AddItem(collectionId, new string(name), image);
             }
         }
     } // class DragDropImageItem

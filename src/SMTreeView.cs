@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
+using MLocalizer = Microsoft.StylusInternational.Localization.Localizer;
 
 namespace StyleBuilderUI {
 public partial class SMTreeView : System.Windows.Forms.UserControl {
@@ -275,6 +276,9 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
                     // pointing at a removed collection.
                     RemoveCollectionUI(item.CollectionId);
                     AppInterface.RemoveImageCollection(item.CollectionId);
+                } else if (curFocusHint == kFocusOnRemoveStroke && CanModifyCollection(item.CollectionId)) {
+                    AppInterface.DeleteImageFromCollection(item.CollectionId, item.Text);
+                    m_listView.Items.RemoveAt(curMouseDownIndex);
                 }
             }
         }
@@ -335,6 +339,83 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
         System.Drawing.PointF textLoc = new PointF(x + itemBounds.Left + 2, (float)((float)itemRect.Top + vOffset));
         Brush b = Brushes.Black;
         e.Graphics.DrawString(item.Text, item.Font, b, textLoc);
+    }
+
+    /// <summary>
+    /// Draws an image row: the remove icon for a modifiable collection, the size label and the
+    /// picture scaled to the row's height.
+    /// </summary>
+    protected void DrawStrokeItem(SMListItem item, DrawListViewSubItemEventArgs e) {
+        System.Drawing.Rectangle rowRect = e.Bounds;
+        System.Drawing.Rectangle strokeRect = GetItemStrokeRectangle(item);
+        if (item.Selected) {
+            e.Graphics.FillRectangle(SystemBrushes.Highlight, strokeRect);
+        }
+
+        if (CanModifyCollection(item.CollectionId)) {
+            int iconIndex = kIconIndexCanRemove;
+            if (m_focusItemIndex == e.ItemIndex && m_focusHint == kFocusOnRemoveStroke) {
+                iconIndex = kIconIndexClickToRemove;
+            }
+            e.Graphics.DrawImage(m_iconTable.Images[iconIndex], rowRect.Left, rowRect.Top);
+        }
+
+        uint pixHeight = 0, pixWidth = 0;
+        Bitmap image = null;
+        AppInterface.GetImageInfo(item.CollectionId, item.Text, ref pixHeight, ref pixWidth, ref image);
+        string label = GetStrokeItemLabel(item, (int)pixWidth, (int)pixHeight);
+        Brush textBrush = item.Selected ? SystemBrushes.HighlightText : Brushes.Black;
+        e.Graphics.DrawString(label, GetLabelFont(), textBrush, strokeRect.Left, strokeRect.Top);
+
+        if (image != null && pixHeight > 0) {
+            int pictureHeight = rowRect.Height - 2;
+            int pictureWidth = Math.Max(1, (int)(pixWidth * pictureHeight / pixHeight));
+            int pictureLeft = strokeRect.Left + (int)GetGraphics().MeasureString(label, GetLabelFont()).Width + kHorizontalMargin;
+            e.Graphics.DrawImage(image, new System.Drawing.Rectangle(pictureLeft, rowRect.Top + 1, pictureWidth, pictureHeight));
+        }
+    }
+
+    protected bool CanModifyCollection(int collectionId) {
+        bool canRemove, canModify;
+        unsafe {
+            AppInterface.GetCollectionInfo(collectionId, &canRemove, &canModify);
+        }
+        return canModify;
+    }
+
+    /// <summary>
+    /// Adds a collection's header row and returns its index.
+    /// </summary>
+    protected int AddCollection(string name, int id) {
+        SMListItem item = new SMListItem();
+        item.Text = name;
+        item.CollectionId = id;
+        item.SetTags(kItemTagHeader);
+        bool canRemove, canModify;
+        unsafe {
+            AppInterface.GetCollectionInfo(id, &canRemove, &canModify);
+        }
+        if (!canRemove) {
+            item.SetTags(kItemTagLocked);
+        }
+        return m_listView.Items.Add(item).Index;
+    }
+
+    /// <summary>
+    /// Inserts one image row per image of the collection right after its header.
+    /// </summary>
+    protected void PopulateCollection(SMListItem header) {
+        string[] names = new string[AppInterface.GetCollectionImageCount(header.CollectionId)];
+        AppInterface.GetCollectionImageList(header.CollectionId, names);
+        m_listView.BeginUpdate();
+        int index = header.Index;
+        foreach (string name in names) {
+            SMListItem item = new SMListItem();
+            item.Text = name;
+            item.CollectionId = header.CollectionId;
+            m_listView.Items.Insert(++index, item);
+        }
+        m_listView.EndUpdate();
     }
 
     protected int FindCollectionItem(int collectionId) {
@@ -433,11 +514,15 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             item = (SMListItem)m_listView.SelectedItems[i];
             if (!item.Header) {
                 // prepare drag/drop info
-                dragItem.AddItem(item.CollectionId, item.Text);
+                uint pixHeight = 0, pixWidth = 0;
+                Bitmap image = null;
+                AppInterface.GetImageInfo(item.CollectionId, item.Text, ref pixHeight, ref pixWidth, ref image);
+                dragItem.AddItem(item.CollectionId, item.Text, image);
             }
         }
         // do the drag!
-        if (dragItem.NumItems > 0 && DoDragDrop(dragItem, DragDropEffects.Copy) == DragDropEffects.Copy) {
+        if (dragItem.NumItems > 0 &&
+            DoDragDrop(new DataObject(DragDropImageItem.meDropFormat, dragItem.SaveToUIntStream()), DragDropEffects.Copy) == DragDropEffects.Copy) {
             // item was dragged, so remove selection
             m_listView.SelectedItems.Clear();
         }
@@ -499,7 +584,8 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             uint imgPixHeight = 0;
             // The second out value is used as the thumbnail width in the label and in the
             // rectangle below.
-            AppInterface.GetImageInfo(item.CollectionId, item.Text, ref imgPixHeight, ref border, 0);
+            Bitmap thumbnail = null;
+            AppInterface.GetImageInfo(item.CollectionId, item.Text, ref imgPixHeight, ref border, ref thumbnail);
             string text = GetStrokeItemLabel(item, (int)border, (int)imgPixHeight);
             float itemTextWidth = GetGraphics().MeasureString(text, GetLabelFont()).Width;
 

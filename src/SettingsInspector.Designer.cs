@@ -96,6 +96,7 @@ namespace StyleBuilderUI
             0});
             this.m_extensionLength.Name = "m_extensionLength";
             this.m_extensionLength.Leave += new System.EventHandler(this.UDControl_Leave);
+            this.m_extensionLength.KeyUp += new System.Windows.Forms.KeyEventHandler(this.UDControl_KeyUp);
             this.m_extensionLength.LostFocus += new System.EventHandler(this.UDControl_LostFocus);
 // 
 // m_useExtensions
@@ -116,6 +117,7 @@ namespace StyleBuilderUI
             0});
             this.m_haloLength.Name = "m_haloLength";
             this.m_haloLength.Leave += new System.EventHandler(this.UDControl_Leave);
+            this.m_haloLength.KeyUp += new System.Windows.Forms.KeyEventHandler(this.UDControl_KeyUp);
             this.m_haloLength.LostFocus += new System.EventHandler(this.UDControl_LostFocus);
 // 
 // m_useHalo
@@ -160,6 +162,7 @@ namespace StyleBuilderUI
             0,
             65536});
             this.m_ncDropOutLength.Leave += new System.EventHandler(this.UDControl_Leave);
+            this.m_ncDropOutLength.KeyUp += new System.Windows.Forms.KeyEventHandler(this.UDControl_KeyUp);
             this.m_ncDropOutLength.LostFocus += new System.EventHandler(this.UDControl_LostFocus);
 // 
 // label2
@@ -189,6 +192,7 @@ namespace StyleBuilderUI
             0,
             65536});
             this.m_ncFadeOut.Leave += new System.EventHandler(this.UDControl_Leave);
+            this.m_ncFadeOut.KeyUp += new System.Windows.Forms.KeyEventHandler(this.UDControl_KeyUp);
             this.m_ncFadeOut.LostFocus += new System.EventHandler(this.UDControl_LostFocus);
 // 
 // m_strokeColor

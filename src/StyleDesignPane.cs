@@ -573,6 +573,27 @@ namespace StyleBuilderUI
         /// <param name="e"></param>
 		protected void StrokeWidth_SelectionChanged(object sender, EventArgs e)
 		{
+			uint newWidth = uint.Parse((string)m_cbStrokeWidth.SelectedItem);
+			bool scaleStrokes = AppInterface.GetPreference("ScaleToAdjustStrokeWidth", true);
+
+			// Ask how to adjust the strokes unless the user chose not to be asked again.
+			if (AppInterface.GetPreference("AskHowToAdjustStrokeWidth", true))
+			{
+				DlgChangeStrokeWidth dlg = new DlgChangeStrokeWidth();
+				dlg.ResizeByScaling = scaleStrokes;
+				if (dlg.ShowDialog() != DialogResult.OK)
+				{
+					m_cbStrokeWidth.SelectedItem = m_strokeWidth.ToString();
+					return;
+				}
+				scaleStrokes = dlg.ResizeByScaling;
+				if (dlg.DontAsk)
+				{
+					AppInterface.SetPreference("AskHowToAdjustStrokeWidth", false);
+					AppInterface.SetPreference("ScaleToAdjustStrokeWidth", scaleStrokes);
+				}
+			}
+			AppInterface.ChangeDocumentStrokeWidth(newWidth, scaleStrokes);
 		}
 
 		/// <summary>
@@ -1310,6 +1331,7 @@ namespace StyleBuilderUI
 
 				// See if any importable items were dropped on this control
 				uint importCount = dropItemData.ImportableItemCount;
+				style_maker.AddStrokeRecord[] records = new style_maker.AddStrokeRecord[importCount];
 				for (int i = 0; i < importCount; i++)
 				{
 					// We shouldn't be doing it here but ...
@@ -1327,12 +1349,102 @@ namespace StyleBuilderUI
 					// The target length and id come from the row under the drop; with no target
 					// both are -1 and the app picks the location.
 					InitAddStrokeRecord(ref addStrokeRecord, strokeBmp, dropItemData, i, targetIndex);
-					AppInterface.InsertStroke(DropActionToAddStrokeAction(actionId), ref addStrokeRecord);
+					addStrokeRecord.actionId = DropActionToAddStrokeAction(actionId);
+					records[i] = addStrokeRecord;
 				}
 
-				// now render a single update after we've done all the inserts
-				AppInterface.NotifyModelChanged();
+				// now add them all in one go, which renders a single update
+				AppInterface.AddStrokesToDocument(records);
 			}
+		}
+
+		/// <summary>
+		/// Read the dragged images: how many can be imported and the size of the first one.
+		/// </summary>
+		/// <returns>true when at least one image can be imported.</returns>
+		protected bool SetupDragDropData(IDataObject data)
+		{
+			m_dragDropItemCount = 0;
+			UInt32[] packedData = data.GetData(DragDropImageItem.meDropFormat) as UInt32[];
+			if (packedData == null)
+			{
+				return false;
+			}
+
+			DragDropImageItem dropItemData = new DragDropImageItem();
+			dropItemData.LoadFromUIntStream(packedData);
+			m_dragDropItemCount = dropItemData.ImportableItemCount;
+			if (m_dragDropItemCount > 0)
+			{
+				// A stroke's length is its image's width, its width the image's height.
+				Image firstImage = dropItemData.GetImageAt(0);
+				m_dragDropFirstItemWidth = (uint)firstImage.Width;
+				m_dragDropFirstItemHeight = (uint)firstImage.Height;
+			}
+			return m_dragDropItemCount > 0;
+		}
+
+		/// <summary>
+		/// Target the end of the set as long as the dragged strokes, or else anywhere in the list.
+		/// </summary>
+		protected void UpdateManyItemDropTarget(DragEventArgs e, ref int actionId, ref int targetIndex)
+		{
+			int firstIndex = FindFirstStrokeInSetFromLength(m_dragDropFirstItemWidth);
+			int lastIndex = (firstIndex != -1) ? FindLastNonDuplicateStrokeInSetFromIndex(firstIndex) : -1;
+			if (lastIndex != -1)
+			{
+				actionId = kDropActionInsertAtEndOfSet;
+				targetIndex = lastIndex;
+			}
+			else
+			{
+				actionId = kDropActionAnywhere;
+				targetIndex = -1;
+			}
+			ShowDropAnywhereHighlight(actionId == kDropActionAnywhere);
+		}
+
+		/// <summary>
+		/// Let the application find the best place for each dropped stroke, after asking about
+		/// resizing when the strokes don't fit.
+		/// </summary>
+		protected void DropDataAnywhere(IDataObject dropData)
+		{
+			DragDropImageItem dropItemData = new DragDropImageItem();
+			dropItemData.LoadFromUIntStream(dropData.GetData(DragDropImageItem.meDropFormat) as UInt32[]);
+
+			style_maker.AddStrokeRecord[] records = new style_maker.AddStrokeRecord[dropItemData.ImportableItemCount];
+			for (int i = 0; i < records.Length; i++)
+			{
+				InitAddStrokeRecord(ref records[i], dropItemData.GetImageAt(i) as Bitmap, dropItemData, i, -1);
+				records[i].actionId = AddStrokeActionId.eUIFindBestUse;
+			}
+
+			int tooNarrow, tooWide, tooLong, tooShort;
+			bool willAccept;
+			unsafe
+			{
+				AppInterface.GetInsertStrokesStatistics(records, &tooNarrow, &tooWide, &tooLong, &tooShort, &willAccept);
+			}
+			if (!willAccept)
+			{
+				return;
+			}
+
+			bool mustAdjustWidth = (tooNarrow + tooWide) > 0;
+			bool mustAdjustLength = (tooLong + tooShort) > 0;
+			if ((mustAdjustWidth && AppInterface.GetPreference("AskHowToAdjustStrokeWidth", true)) ||
+				(mustAdjustLength && AppInterface.GetPreference("ShowAdjustStrokeLengthWarning", true)))
+			{
+				DlgStrokeResizeWarning dlg = new DlgStrokeResizeWarning();
+				dlg.Setup(AppInterface, mustAdjustWidth, mustAdjustLength, records.Length);
+				if (dlg.ShowDialog() != DialogResult.OK)
+				{
+					return;
+				}
+				dlg.ReadOut(AppInterface);
+			}
+			AppInterface.AddStrokesToDocument(records);
 		}
 
 		protected int FindFirstStrokeInSetFromLength(UInt32 length)
@@ -1700,7 +1812,7 @@ namespace StyleBuilderUI
 			// 
 			this.menuItem7.Index = 6;
 			resources.ApplyResources(this.menuItem7, "menuItem7");
-			this.menuItem7.Click += new System.EventHandler(this.AddStrokeSetMenu_Select);
+			this.menuItem7.Click += new System.EventHandler(this.AddStrokeSetMenu_SelectOther);
 			// 
 			// StyleDesignPane
 			// 

@@ -77,6 +77,28 @@ namespace StyleBuilderUI
 		public void Init( ApplicationController appController )
 		{
 			m_appController = appController;
+
+			SketchupViewer viewer = new SketchupViewer();
+			previewPane.Controls.Add(viewer);
+			m_skpViewer = viewer;
+			m_skpDocument = m_skpViewer.Document;
+			DoPreviewPaneResize(previewPane, EventArgs.Empty);
+			UpdateToolbar();
+			UpdateViewerTool();
+			UpdateViewerRenderingOptions();
+		}
+
+		/// <summary>
+		/// Lets go of the viewer; the pane shows nothing more after this.
+		/// </summary>
+		public void ShutDown()
+		{
+			if (m_skpViewer != null)
+			{
+				((Control)m_skpViewer).Dispose();
+				m_skpViewer = null;
+				m_skpDocument = null;
+			}
 		}
 		#endregion
 		#endregion
@@ -331,6 +353,47 @@ namespace StyleBuilderUI
 		private void OnToolbarClick(object sender, System.EventArgs e)
 		{
 			DoToolbarClick( sender );
+		}
+		#endregion
+		#region Viewer
+		private void DoPreviewPaneResize(object sender, System.EventArgs e)
+		{
+			if (m_skpViewer != null)
+				m_skpViewer.SetSize(previewPane.ClientSize.Width, previewPane.ClientSize.Height);
+		}
+
+		protected void UpdateViewerTool()
+		{
+			if (m_skpViewer != null)
+				m_skpViewer.Tool = m_currentTool;
+		}
+
+		public void DoZoomExtents()
+		{
+			if (m_skpViewer != null)
+				m_skpViewer.ZoomExtents();
+		}
+
+		/// <summary>
+		/// Hands the shadow preference and the style's stroke settings to the viewer.
+		/// </summary>
+		public void UpdateViewerRenderingOptions()
+		{
+			if (m_skpDocument == null)
+				return;
+
+			double fadeOutFactor, dropOutPercent;
+			int width;
+			unsafe
+			{
+				AppInterface.GetStrokeInfo(&fadeOutFactor, &dropOutPercent, &width);
+			}
+			SUStrokeProperties strokes = m_skpDocument.StrokeProperties;
+			strokes.FadeOutFactor = fadeOutFactor;
+			strokes.DropOutPercent = dropOutPercent;
+			strokes.StrokeWidth = width;
+			m_skpDocument.ShowShadows = AppInterface.GetPreference("PreviewWithShadow", false);
+			m_skpViewer.Refresh();
 		}
 		#endregion
 	}
