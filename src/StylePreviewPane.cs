@@ -78,7 +78,7 @@ namespace StyleBuilderUI
 		{
 			m_appController = appController;
 
-			SketchupViewer viewer = new SketchupViewer();
+			ViewerStandIn viewer = new ViewerStandIn();
 			previewPane.Controls.Add(viewer);
 			m_skpViewer = viewer;
 			m_skpDocument = m_skpViewer.Document;

@@ -1,17 +1,18 @@
 using System;
-using System.Configuration;
+using System.Windows.Forms;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace StyleBuilderUI.Tests
 {
 	public class SmokeTests
 	{
 		[Fact]
-		public void ConfigIsRead()
+		public void MessageBoxAnswered()
 		{
-			Assert.Equal("test-home", ConfigurationManager.AppSettings["ConfigFolder"]);
+			var seen = TestSupport.Answer(DialogResult.No);
+			var r = MessageBox.Show("hello there", "cap", MessageBoxButtons.YesNoCancel);
+			Assert.Equal(DialogResult.No, r);
+			Assert.Contains("hello", seen[0]);
 		}
 	}
 }

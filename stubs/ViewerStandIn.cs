@@ -31,7 +31,7 @@ namespace SKETCHUPREADERLib
 		void Refresh();
 	}
 
-	public class SketchupViewer : Control, ISketchupViewer, ISkpDocument, ISkpStyleStrokeProperties
+	public class ViewerStandIn : Control, ISketchupViewer, ISkpDocument, ISkpStyleStrokeProperties
 	{
 		public ISkpDocument Document { get { return this; } }
 		public ISkpStyleStrokeProperties StrokeProperties { get { return this; } }
