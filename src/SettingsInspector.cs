@@ -90,6 +90,15 @@ namespace StyleBuilderUI
         }
 
         /// <summary>
+        /// Pushes the controls' values through their bindings. Mono's ContainerControl.Validate is
+        /// not implemented, so the children are validated instead.
+        /// </summary>
+        private new bool Validate()
+        {
+            return ValidateChildren();
+        }
+
+        /// <summary>
         /// Ensures that the numeric up-down control's value is within the specified range
         /// </summary>
         private void ForceValueUpdate(NumericUpDown ctrl)

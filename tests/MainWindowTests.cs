@@ -50,7 +50,7 @@ namespace StyleBuilderUI.Tests
 					}
 				}
 			}
-			Assert.True(false, menu + " " + item);
+			Assert.Fail(menu + " " + item);
 		}
 
 		protected T Pane<T>(string field)
@@ -103,9 +103,10 @@ namespace StyleBuilderUI.Tests
 			var warning = TestSupport.Answer(DialogResult.OK, delegate(Form dlg) {
 				TestSupport.Get<CheckBox>(dlg, "blank_strokes_warning_checkbox_").Checked = false; });
 			TestSupport.AnswerFile(readOnly, file);
+			TestSupport.Answer(DialogResult.Yes);
 			var refused = TestSupport.Answer(DialogResult.OK);
 			Click("&File", "&Save");
-			Application.DoEvents();
+			TestSupport.Call(m_window, "OnIdle", null, EventArgs.Empty);
 
 			Assert.Contains("DlgSaveWarnings", warning[0]);
 			Assert.Contains("is read-only", refused[0]);
@@ -121,17 +122,25 @@ namespace StyleBuilderUI.Tests
 		}
 
 		[Fact]
-		public void UndoAndRedoMenusNameTheChange()
+		public void EditMenuUndoesAndRedoesNamingTheChangeAndSetsPreferences()
 		{
-			m_app.DeleteSet(512);
 			m_app.AddStrokeSetToDocument(64);
 			m_app.DeleteSet(512);
 			Click("&Edit", "&Undo");
 			Click("&Edit", "&Undo");
+			TestSupport.Answer(DialogResult.OK, delegate(Form dlg) {
+				TestSupport.Get<RadioButton>(dlg, "crop_or_pad_stroke_width_").Checked = true;
+				TestSupport.Get<CheckBox>(dlg, "apply_auto_contrast").Checked = true; });
+			Click("&Edit", "&Preferences");
 			MenuItem undo = TestSupport.Get<MenuItem>(m_window, "m_menuUndo"), redo = TestSupport.Get<MenuItem>(m_window, "m_menuRedo");
 			Assert.Equal("&Redo Add Stroke Set", redo.Text);
 			Assert.False(undo.Enabled);
+			Assert.False(m_app.GetPreference("AskHowToAdjustStrokeWidth", true) || m_app.GetPreference("ScaleToAdjustStrokeWidth", true));
+			Assert.True(m_app.GetPreference("AutoContrast", false));
+
 			Click("&Edit", "&Redo");
+			TestSupport.Answer(DialogResult.Cancel);
+			Click("&Edit", "&Preferences");
 			Assert.Equal("&Undo Add Stroke Set", undo.Text);
 			Assert.Equal("&Redo Delete Set", redo.Text);
 		}
@@ -162,6 +171,7 @@ namespace StyleBuilderUI.Tests
 			{
 				HttpListenerContext context = listener.GetContext();
 				byte[] body = Encoding.ASCII.GetBytes(version);
+				context.Response.ContentLength64 = body.Length;
 				context.Response.OutputStream.Write(body, 0, body.Length);
 				context.Response.Close();
 				listener.Close();

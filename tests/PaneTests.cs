@@ -97,7 +97,7 @@ namespace StyleBuilderUI.Tests
 			Assert.True(m_app.GetDocumentIsDirtyState());
 
 			CheckBox halo = TestSupport.Get<CheckBox>(inspector, "m_useHalo");
-			halo.PerformClick();
+			TestSupport.Call(halo, "OnClick", EventArgs.Empty);
 			Assert.True(((StyleSettings)m_app.GetBindingDataSource()).UseHalo);
 			Assert.Equal("&Undo Change Halo", m_app.UndoMenuText);
 			m_app.Undo();

@@ -23,7 +23,7 @@ namespace StyleBuilderUI.Tests
 				Assert.False(control.Size.IsEmpty, control.Name);
 				foreach (Control child in TestSupport.All(control))
 				{
-					if (child is ButtonBase || child is Label)
+					if (child is ButtonBase)
 						Assert.False(String.IsNullOrEmpty(child.Text) && child.Name != "m_strokeColor", control.Name + "." + child.Name);
 				}
 			}

@@ -176,7 +176,8 @@ namespace StyleBuilderUI.Tests
 			StyleMakerApp app = new StyleMakerApp();
 			StyleSettings settings = (StyleSettings)app.GetBindingDataSource();
 			List<string> changed = new List<string>();
-			settings.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+			settings.StkDropOutLengthChanged += (sender, e) => changed.Add("StkDropOutLength");
+			settings.StyleNameChanged += (sender, e) => changed.Add("StyleName");
 
 			settings.StkDropOutLength = 7.5m;
 			Assert.True(app.GetDocumentIsDirtyState());

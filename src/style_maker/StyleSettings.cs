@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
+using System.Reflection;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 
@@ -8,9 +8,10 @@ namespace style_maker
 {
 	/// <summary>
 	/// The style's settings as the panes bind them. Each change made through a property is one
-	/// undo step of the document; PropertyChanged tells the bound controls of every change.
+	/// undo step of the document; the property's "Changed" event tells the bound controls of every
+	/// change (the bindings of Mono and of .NET both listen to these).
 	/// </summary>
-	public class StyleSettings : INotifyPropertyChanged
+	public class StyleSettings
 	{
 		private readonly StyleMakerApp m_app;
 
@@ -19,7 +20,9 @@ namespace style_maker
 			m_app = app;
 		}
 
-		public event PropertyChangedEventHandler PropertyChanged;
+		public event EventHandler StyleNameChanged, StkDropOutLengthChanged, StkFadeOutFactorChanged, StkColorChanged,
+			UseHaloChanged, HaloLengthChanged, UseExtensionsChanged, ExtensionLengthChanged, AccentedProfilesChanged,
+			DepthCueingChanged, StkWidthTxtChanged;
 
 		/// <summary>
 		/// The settings of a new style, by property name.
@@ -73,8 +76,9 @@ namespace style_maker
 
 		internal void NotifyChanged(string name)
 		{
-			if (PropertyChanged != null)
-				PropertyChanged(this, new PropertyChangedEventArgs(name));
+			EventHandler changed = (EventHandler)GetType().GetField(name + "Changed", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this);
+			if (changed != null)
+				changed(this, EventArgs.Empty);
 		}
 
 		private T Get<T>([CallerMemberName] string name = null)
