@@ -146,5 +146,106 @@ namespace StyleBuilderUI.Tests
 			Assert.Equal(new[] { "My Strokes" }, Texts(rows));
 			Assert.Equal(1, m_app.GetNumImageCollections());
 		}
+
+		private static DataObject Dragged(params Bitmap[] images)
+		{
+			DragDropImageItem items = new DragDropImageItem();
+			foreach (Bitmap image in images)
+				items.AddItem(-1, "dragged", image);
+			return new DataObject(DragDropImageItem.meDropFormat, items.SaveToUIntStream());
+		}
+
+		/// <summary>
+		/// Drags the data over the design pane's list to the point, and drops it there.
+		/// </summary>
+		private void Drop(DataObject data, Point point)
+		{
+			Point screen = StrokeList.PointToScreen(point);
+			DragEventArgs e = new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.None);
+			TestSupport.Call(Design, "m_strokeListBox_DragEnter", StrokeList, e);
+			TestSupport.Call(Design, "m_strokeListBox_DragOver", StrokeList, e);
+			TestSupport.Call(Design, "m_strokeListBox_DragDrop", StrokeList, e);
+		}
+
+		private Point RowPoint(int row, int dy)
+		{
+			Rectangle rect = StrokeList.GetItemRectangle(row);
+			return new Point(200, rect.Top + rect.Height / 2 + dy);
+		}
+
+		[Fact]
+		public void DroppedStrokesReplaceInsertOrFindTheirPlace()
+		{
+			Drop(Dragged(Ink(512, 32)), RowPoint(1, 0));
+			Assert.Equal(new[] { true, false, true }, m_app.Document.Sets[512].ConvertAll(s => s == null));
+			Drop(Dragged(Ink(512, 32)), RowPoint(1, StrokeList.GetItemRectangle(1).Height / 2 - 1));
+			Assert.Equal(new[] { true, false, false, true }, m_app.Document.Sets[512].ConvertAll(s => s == null));
+
+			// Several strokes of a set's length go to the end of that set.
+			Drop(Dragged(Ink(512, 32), Ink(512, 32)), new Point(200, 1));
+			Assert.DoesNotContain(null, m_app.Document.Sets[512]);
+
+			// Strokes that fit nowhere ask first; Cancel adds nothing.
+			var asked = TestSupport.Answer(DialogResult.Cancel);
+			Drop(Dragged(Ink(100, 20), Ink(100, 20)), new Point(200, StrokeList.ClientSize.Height - 20));
+			Assert.Contains("DlgStrokeResizeWarning", asked[0]);
+			TestSupport.Answer(DialogResult.OK);
+			Drop(Dragged(Ink(100, 20), Ink(100, 20)), new Point(200, StrokeList.ClientSize.Height - 20));
+			Assert.Equal(6, m_app.GetNumberOfStrokesPerSet());
+			Assert.Equal(new Size(512, 32), m_app.Document.Sets[512][5].Size);
+		}
+
+		[Fact]
+		public void PreviewToolsShadowsAndSettingsReachTheViewer()
+		{
+			StylePreviewPane preview = Pane<StylePreviewPane>("m_previewPane");
+			ViewerStandIn viewer = (ViewerStandIn)TestSupport.Get<ISketchupViewer>(preview, "m_skpViewer");
+			preview.DoToolbarClick(TestSupport.Get<CheckBox>(preview, "m_buttonZoomTool"));
+			Assert.Equal(102, viewer.Tool);
+			Assert.True(TestSupport.Get<CheckBox>(preview, "m_buttonZoomTool").Checked);
+			preview.DoToolbarClick(TestSupport.Get<CheckBox>(preview, "m_buttonZoomExtents"));
+			Assert.Equal(1, viewer.ZoomExtentsCount);
+
+			Assert.True(viewer.ShowShadows);
+			preview.DoToolbarClick(TestSupport.Get<CheckBox>(preview, "m_buttonToggleShadows"));
+			Assert.False(viewer.ShowShadows || m_app.GetPreference("PreviewWithShadow", true));
+
+			((StyleSettings)m_app.GetBindingDataSource()).StkFadeOutFactor = 4m;
+			m_app.ChangeDocumentStrokeWidth(16, true);
+			m_app.DoIdleTasks();
+			Assert.Equal(4.0, viewer.FadeOutFactor);
+			Assert.Equal(16, viewer.StrokeWidth);
+			Assert.Equal(previewSize(preview), viewer.Size);
+		}
+
+		private static Size previewSize(StylePreviewPane preview)
+		{
+			return TestSupport.Get<Panel>(preview, "previewPane").ClientSize;
+		}
+
+		[Fact]
+		public void GeneratedTemplateOpensAsANewStyle()
+		{
+			string file = Path.Combine(TestSupport.NewFolder("templates"), "groups.png");
+			TestSupport.Answer(DialogResult.None, delegate(Form dlg) {
+				TestSupport.Get<ComboBox>(dlg, "combobox_stroke_length_").Text = "64, 128";
+				TestSupport.Get<Button>(dlg, "button_save_as_").PerformClick(); });
+			TestSupport.AnswerFile(file);
+			Click("&File", "&Generate Template");
+
+			TestSupport.AnswerFile(file);
+			Click("&File", "Open &Template");
+			Assert.Equal(new[] { 64, 128 }, m_app.Document.Sets.Keys);
+			Assert.Equal(3, m_app.GetNumberOfStrokesPerSet());
+			Assert.Equal(32, m_app.Document.Width);
+		}
+
+		[Fact]
+		public void HelpOpensTheTopicOnTheHelpSite()
+		{
+			var told = TestSupport.Answer(DialogResult.OK);
+			Click("&Help", "&Help");
+			Assert.Contains("file:///nonexistent/index", told[0]);
+		}
 	}
 }

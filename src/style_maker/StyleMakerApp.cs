@@ -125,11 +125,12 @@ namespace style_maker
 			m_designPane.BeginUpdateStrokeSets();
 			foreach (KeyValuePair<int, List<Bitmap>> set in m_document.Sets)
 			{
+				// A blank stroke shows as an empty frame.
+				Bitmap blank = StrokeImage.Blank(set.Key, m_document.Width);
+				using (Graphics g = Graphics.FromImage(blank))
+					g.DrawRectangle(Pens.LightGray, 0, 0, set.Key - 1, m_document.Width - 1);
 				for (int i = 0; i < set.Value.Count; i++)
-				{
-					Bitmap stroke = set.Value[i] ?? StrokeImage.Blank(set.Key, m_document.Width);
-					m_designPane.AddStroke((uint)set.Key, stroke, (uint)i, set.Value[i] == null);
-				}
+					m_designPane.AddStroke((uint)set.Key, set.Value[i] ?? blank, (uint)i, set.Value[i] == null);
 			}
 			m_designPane.EndUpdateStrokeSets();
 			uint[] lengths = new uint[m_document.Sets.Count];
