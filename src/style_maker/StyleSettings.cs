@@ -57,7 +57,7 @@ namespace style_maker
 		/// <summary>
 		/// The lowest fade-out factor.
 		/// </summary>
-		public decimal StkFadeOutMin { get { return 1m; } set { } }
+		public decimal StkFadeOutMin { get { return 1m; } }
 
 		/// <summary>
 		/// The stroke width as the design pane's width box shows it. The box changes the width
