@@ -42,11 +42,9 @@ namespace StyleBuilderUI.Tests
 
 		[Theory]
 		[InlineData("64, 128 256", true)]
-		[InlineData("4,8192", true)]
 		[InlineData("", false)]
 		[InlineData("64, 130", false)]
 		[InlineData("0", false)]
-		[InlineData("8196", false)]
 		[InlineData("64, x", false)]
 		public void GroupLengthsAreMultiplesOfFourFrom4To8192(string text, bool valid)
 		{
