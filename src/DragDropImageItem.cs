@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using style_maker;
 
@@ -118,7 +119,7 @@ namespace StyleBuilderUI
         /// </summary>
         public UInt32[] SaveToUIntStream()
         {
-            ArrayList stream = new ArrayList();
+            List<UInt32> stream = new List<UInt32>();
             stream.Add((UInt32)NumItems);
             for (int i = 0; i < NumItems; i++)
             {
@@ -133,7 +134,7 @@ namespace StyleBuilderUI
                 foreach (int pixel in pixels)
                     stream.Add((UInt32)pixel);
             }
-            return (UInt32[])stream.ToArray(typeof(UInt32));
+            return stream.ToArray();
         }
 
         /// <summary>

@@ -57,11 +57,6 @@ namespace StyleBuilderUI
 			UpdateTitle();
 		}
 
-		public ApplicationController AppController
-		{
-			get { return m_appController; }
-		}
-
 		private static string Localized(string text)
 		{
 			return MLocalizer.TheLocalizer.LocalizedString(text);
