@@ -1412,6 +1412,10 @@ namespace StyleBuilderUI
 		{
 			DragDropImageItem dropItemData = new DragDropImageItem();
 			dropItemData.LoadFromUIntStream(dropData.GetData(DragDropImageItem.meDropFormat) as UInt32[]);
+			if (dropItemData.firstImageIsBlank)
+			{
+				return;
+			}
 
 			style_maker.AddStrokeRecord[] records = new style_maker.AddStrokeRecord[dropItemData.ImportableItemCount];
 			for (int i = 0; i < records.Length; i++)

@@ -35,7 +35,8 @@ namespace SKETCHUPREADERLib
 	{
 		public ISkpDocument Document { get { return this; } }
 		public ISkpStyleStrokeProperties StrokeProperties { get { return this; } }
-		public int Tool { get; set; }
+		private int m_tool;
+		public int Tool { get { return m_tool; } set { m_tool = value; Invalidate(); } }
 		public bool ShowShadows { get; set; }
 		public double FadeOutFactor { get; set; }
 		public double DropOutPercent { get; set; }

@@ -16,6 +16,7 @@ namespace StyleBuilderUI.Tests
 	{
 		protected readonly MainWindow m_window;
 		protected readonly StyleMakerApp m_app;
+		private readonly string m_path = Environment.GetEnvironmentVariable("PATH");
 
 		protected ProgramTest()
 		{
@@ -33,6 +34,7 @@ namespace StyleBuilderUI.Tests
 			m_app.ResetDocumentDirtyState();
 			m_window.Close();
 			m_window.Dispose();
+			Environment.SetEnvironmentVariable("PATH", m_path);
 			TestSupport.AssertAllAnswered();
 		}
 
@@ -51,6 +53,33 @@ namespace StyleBuilderUI.Tests
 				}
 			}
 			Assert.Fail(menu + " " + item);
+		}
+
+		/// <summary>
+		/// Puts a browser (xdg-open) that writes down the addresses it is given first on PATH, or
+		/// with present false leaves none on it; returns the file of the addresses.
+		/// </summary>
+		protected string Browser(bool present)
+		{
+			string folder = TestSupport.NewFolder("test-browser");
+			string script = Path.Combine(folder, "xdg-open");
+			if (present)
+			{
+				File.WriteAllText(script, "#!/bin/sh\necho \"$@\" >> " + folder + "/opened\n");
+				System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+			}
+			Environment.SetEnvironmentVariable("PATH", present ? folder + ":" + m_path : folder);
+			return Path.Combine(folder, "opened");
+		}
+
+		/// <summary>
+		/// What the browser was given, once it has written it down.
+		/// </summary>
+		protected static string Opened(string file)
+		{
+			for (int i = 0; i < 100 && !File.Exists(file); i++)
+				Thread.Sleep(50);
+			return File.ReadAllText(file);
 		}
 
 		protected T Pane<T>(string field)
@@ -171,6 +200,7 @@ namespace StyleBuilderUI.Tests
 			{
 				HttpListenerContext context = listener.GetContext();
 				byte[] body = Encoding.ASCII.GetBytes(version);
+				context.Response.KeepAlive = false;
 				context.Response.ContentLength64 = body.Length;
 				context.Response.OutputStream.Write(body, 0, body.Length);
 				context.Response.Close();
@@ -181,10 +211,12 @@ namespace StyleBuilderUI.Tests
 		[Fact]
 		public void CheckForUpdatesTellsOfANewerVersionOrThatThisIsCurrent()
 		{
+			string opened = Browser(true);
 			ServeVersion("99.0");
-			var newer = TestSupport.Answer(DialogResult.Cancel);
+			var newer = TestSupport.Answer(DialogResult.OK);
 			Click("&Help", "Check for &Updates");
 			Assert.Contains("UpdateNotification", newer[0]);
+			Assert.Equal("file:///nonexistent/download\n", Opened(opened));
 
 			ServeVersion(m_app.GetVersionString());
 			var current = TestSupport.Answer(DialogResult.Cancel);

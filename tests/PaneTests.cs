@@ -185,6 +185,12 @@ namespace StyleBuilderUI.Tests
 			Drop(Dragged(Ink(512, 32), Ink(512, 32)), new Point(200, 1));
 			Assert.DoesNotContain(null, m_app.Document.Sets[512]);
 
+			// A blank image is no stroke, wherever it is dropped: it is refused without a question.
+			string title = m_window.Text;
+			Drop(Dragged(StrokeImage.Blank(100, 20)), new Point(200, StrokeList.ClientSize.Height - 20));
+			Assert.Equal(4, m_app.GetNumberOfStrokesPerSet());
+			Assert.Equal(title, m_window.Text);
+
 			// Strokes that fit nowhere ask first; Cancel adds nothing.
 			var asked = TestSupport.Answer(DialogResult.Cancel);
 			Drop(Dragged(Ink(100, 20), Ink(100, 20)), new Point(200, StrokeList.ClientSize.Height - 20));
@@ -243,9 +249,14 @@ namespace StyleBuilderUI.Tests
 		[Fact]
 		public void HelpOpensTheTopicOnTheHelpSite()
 		{
+			string opened = Browser(true);
+			Click("&Help", "&Help");
+			Assert.Equal("file:///nonexistent/index\n", Opened(opened));
+
+			Browser(false);
 			var told = TestSupport.Answer(DialogResult.OK);
 			Click("&Help", "&Help");
-			Assert.Contains("file:///nonexistent/index", told[0]);
+			Assert.Contains("Could not open file:///nonexistent/index", told[0]);
 		}
 	}
 }

@@ -246,7 +246,15 @@ namespace style_maker
 			string url = String.Format(Setting("HelpUrl", "{0}"), Uri.EscapeDataString(helpTopic));
 			try
 			{
-				Process.Start(url);
+				// Mono on Linux no longer hands a URL to the desktop's browser itself.
+				if (Environment.OSVersion.Platform == PlatformID.Unix)
+				{
+					Process.Start("xdg-open", url);
+				}
+				else
+				{
+					Process.Start(url);
+				}
 			}
 			catch (Exception e)
 			{
