@@ -111,12 +111,14 @@ namespace StyleBuilderUI
 				dlg.FileName = last_filename;
 
 			DialogResult res = dlg.ShowDialog();
+			String fileName = dlg.FileName;
+			dlg.Dispose();
 
 			// Save file if the user pressed ok
 			if (res == DialogResult.OK)
 			{
-				// Go save style in file dlg.FileName
-				SaveStyleAs(dlg.FileName);
+				// Go save style in the chosen file
+				SaveStyleAs(fileName);
 				// True only means a file name was chosen; SaveStyleAs reports nothing back here.
 				return true;
 			}

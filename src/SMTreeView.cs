@@ -370,7 +370,7 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
         if (image != null && pixHeight > 0) {
             int pictureHeight = rowRect.Height - 2;
             int pictureWidth = Math.Max(1, (int)(pixWidth * pictureHeight / pixHeight));
-            int pictureLeft = strokeRect.Left + (int)GetGraphics().MeasureString(label, GetLabelFont()).Width + kHorizontalMargin;
+            int pictureLeft = strokeRect.Left + (int)e.Graphics.MeasureString(label, GetLabelFont()).Width + kHorizontalMargin;
             e.Graphics.DrawImage(image, new System.Drawing.Rectangle(pictureLeft, rowRect.Top + 1, pictureWidth, pictureHeight));
         }
     }
@@ -561,7 +561,9 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             if (item.TestTags(kItemTagLocked)) {
                 extraX = kHorizontalMargin + kExpandCollIconWidth;
             }
-            System.Drawing.SizeF sz = GetGraphics().MeasureString(item.Text, item.Font);
+            System.Drawing.Graphics g = GetGraphics();
+            System.Drawing.SizeF sz = g.MeasureString(item.Text, item.Font);
+            g.Dispose();
             System.Drawing.Rectangle displayRect = m_listView.GetItemRect(item.Index);
             System.Drawing.Rectangle tweakRect = item.Bounds;
             // Centres the text vertically; e.g. a 20 px row with 14 px text gives -3, so the text
@@ -587,7 +589,9 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             Bitmap thumbnail = null;
             AppInterface.GetImageInfo(item.CollectionId, item.Text, ref imgPixHeight, ref border, ref thumbnail);
             string text = GetStrokeItemLabel(item, (int)border, (int)imgPixHeight);
-            float itemTextWidth = GetGraphics().MeasureString(text, GetLabelFont()).Width;
+            System.Drawing.Graphics g = GetGraphics();
+            float itemTextWidth = g.MeasureString(text, GetLabelFont()).Width;
+            g.Dispose();
 
             // The thumbnail zone spans the label width plus the image width, starting right after
             // the remove icon and margin.

@@ -47,6 +47,7 @@ namespace StyleBuilderUI
                 // the chosen colour through the binding.
                 Validate();
             }
+            cd.Dispose();
         }
 
         /// <summary>

@@ -640,6 +640,7 @@ namespace StyleBuilderUI
 					float lineRight = this.Width - 4f;
 					Pen redPen = new Pen(Color.LightGray, 1);
 					e.Graphics.DrawLine(redPen, 4f, lineY, lineRight, lineY);
+					redPen.Dispose();
 				}
 				else
 				{
@@ -994,17 +995,19 @@ namespace StyleBuilderUI
 			// draw the marker
 			SolidBrush br = new SolidBrush(Color.FromArgb(210, Color.White));
 			g.FillRectangle(br, knobLoc.X - 7, knobLoc.Y - 7, 14, 10);
+			br.Dispose();
 
 			// Draw the marker
 			Point[] points = new Point[3];
 			points[0] = new Point(knobLoc.X, knobLoc.Y);
 			points[1] = new Point(knobLoc.X - 5, knobLoc.Y - 5);
 			points[2] = new Point(knobLoc.X + 5, knobLoc.Y - 5);
-			g.FillPolygon(new SolidBrush(SystemColors.Highlight), points);
+			g.FillPolygon(SystemBrushes.Highlight, points);
 
 			// Draw a line emanating from the arrow
 			Pen clear_pen = new Pen(SystemColors.Highlight, 2);
 			g.DrawLine(clear_pen, thumbnailRect.Left, thumbnailRect.Bottom, thumbnailRect.Right, thumbnailRect.Bottom);
+			clear_pen.Dispose();
 		}
 
 		protected void DrawInsertAboveMarker(Rectangle thumbnailRect,
@@ -1018,17 +1021,19 @@ namespace StyleBuilderUI
 			// draw the marker
 			SolidBrush br = new SolidBrush(Color.FromArgb(210, Color.White));
 			g.FillRectangle(br, knobLoc.X - 7, knobLoc.Y - 1, 14, 10);
+			br.Dispose();
 
 			// Draw the marker
 			Point[] points = new Point[3];
 			points[0] = new Point(knobLoc.X, knobLoc.Y);
 			points[1] = new Point(knobLoc.X - 6, knobLoc.Y + 6);
 			points[2] = new Point(knobLoc.X + 6, knobLoc.Y + 6);
-			g.FillPolygon(new SolidBrush(SystemColors.Highlight), points);
+			g.FillPolygon(SystemBrushes.Highlight, points);
 
 			// Draw a line emanating from the arrow
 			Pen clear_pen = new Pen(SystemColors.Highlight, 2);
 			g.DrawLine(clear_pen, thumbnailRect.Left, thumbnailRect.Top, thumbnailRect.Right, thumbnailRect.Top);
+			clear_pen.Dispose();
 		}
 
 		protected void DrawReplaceMarker(Rectangle thumbnailRect,
@@ -1043,17 +1048,18 @@ namespace StyleBuilderUI
 			clear_points[0] = new Point(knobLoc.X+1, knobLoc.Y);
 			clear_points[1] = new Point(knobLoc.X-6, knobLoc.Y+6);
 			clear_points[2] = new Point(knobLoc.X-6, knobLoc.Y-6);
-			g.FillPolygon(new SolidBrush(Color.White), clear_points);
+			g.FillPolygon(Brushes.White, clear_points);
 
 			// Draw the marker
 			Point[] points = new Point[3];
 			points[0] = new Point(knobLoc.X, knobLoc.Y);
 			points[1] = new Point(knobLoc.X - 5, knobLoc.Y + 5);
 			points[2] = new Point(knobLoc.X - 5, knobLoc.Y - 5);
-			g.FillPolygon(new SolidBrush(SystemColors.Highlight), points);
+			g.FillPolygon(SystemBrushes.Highlight, points);
 
 			Pen clear_pen = new Pen(SystemColors.Highlight, 2);
 			g.DrawRectangle(clear_pen, thumbnailRect);
+			clear_pen.Dispose();
 		}
 
 		protected void DrawCreateNewSetMarker(UInt32 setLength, DrawItemEventArgs e)
@@ -1189,7 +1195,8 @@ namespace StyleBuilderUI
 			// Figure out which kind of drop to perform depending on the location
 			// of the drop target.
     		UIStrokeItem hitItem = null;
-			if (hitIndex != -1)
+			// Both 65535 and -1 mean the point missed every item.
+			if (hitIndex != -1 && hitIndex != 65535)
 			{
 				Rectangle hitRect = m_strokeListBox.GetItemRectangle(hitIndex);
 				hitItem = ItemAt(hitIndex);

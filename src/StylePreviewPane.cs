@@ -145,7 +145,7 @@ namespace StyleBuilderUI
 			this.previewPane.BackColor = System.Drawing.SystemColors.Window;
 			this.previewPane.ContextMenu = this.m_contextMenu;
 			this.previewPane.Name = "previewPane";
-			this.previewPane.Tag = "Orbit";
+			this.previewPane.Tag = "100";
 			this.previewPane.Click += new System.EventHandler(this.OnToolbarClick);
 			this.previewPane.Resize += new System.EventHandler(this.DoPreviewPaneResize);
 			// 
