@@ -60,7 +60,7 @@ namespace StyleBuilderUI
         /// Out-of-range or empty gives 0, which callers cannot tell apart from a real collection
         /// number 0.
         /// </summary>
-        public int get_CollectionId(int iItem)
+        public int GetCollectionId(int iItem)
         {
             if (iItem >= 0 && iItem < ((m_items == null) ? 0 : m_items.Count))
             {

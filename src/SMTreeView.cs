@@ -582,13 +582,11 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
     protected System.Drawing.Rectangle GetItemStrokeRectangle(SMListItem item) {
         if (!item.Header) {
             System.Drawing.Rectangle displayRect = m_listView.GetItemRect(m_listView.Items.IndexOf(item));
-            uint border = 0;
+            uint imgPixWidth = 0;
             uint imgPixHeight = 0;
-            // The second out value is used as the thumbnail width in the label and in the
-            // rectangle below.
             Bitmap thumbnail = null;
-            AppInterface.GetImageInfo(item.CollectionId, item.Text, ref imgPixHeight, ref border, ref thumbnail);
-            string text = GetStrokeItemLabel(item, (int)border, (int)imgPixHeight);
+            AppInterface.GetImageInfo(item.CollectionId, item.Text, ref imgPixHeight, ref imgPixWidth, ref thumbnail);
+            string text = GetStrokeItemLabel(item, (int)imgPixWidth, (int)imgPixHeight);
             System.Drawing.Graphics g = GetGraphics();
             float itemTextWidth = g.MeasureString(text, GetLabelFont()).Width;
             g.Dispose();
@@ -599,7 +597,7 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             (
                 displayRect.Left + kRemoveStrokeIconWidth + kHorizontalMargin,
                 displayRect.Top,
-                (int)(itemTextWidth + kHorizontalMargin + border),
+                (int)(itemTextWidth + kHorizontalMargin + imgPixWidth),
                 displayRect.Height
             );
             return r;

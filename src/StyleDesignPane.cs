@@ -11,7 +11,7 @@ using MLocalizer = Microsoft.StylusInternational.Localization.Localizer;
 namespace StyleBuilderUI
 {
 	/// <summary>
-	/// StyleDesflignPane is a UserControl to display the layout of a stroke style.
+	/// StyleDesignPane is a UserControl to display the layout of a stroke style.
 	/// It show the sizes and the associated thumnail of each stroke in the style.
 	/// User can make changes to the style such as inserting a new stroke and
 	/// erasing a stroke.
@@ -71,7 +71,7 @@ namespace StyleBuilderUI
 		protected int m_topItemIndex;
 
 		/// <summary>
-		/// Propvate the focus type of the last UIStrokeItem selected and used in a tool tip.
+		/// The focus type of the last UIStrokeItem selected and used in a tool tip.
 		/// </summary>
 		protected UIStrokeItem.FocusType m_lastToolTipFocus;
 			
@@ -638,9 +638,9 @@ namespace StyleBuilderUI
 
 					// The line spans the whole width of the control
 					float lineRight = this.Width - 4f;
-					Pen redPen = new Pen(Color.LightGray, 1);
-					e.Graphics.DrawLine(redPen, 4f, lineY, lineRight, lineY);
-					redPen.Dispose();
+					Pen grayPen = new Pen(Color.LightGray, 1);
+					e.Graphics.DrawLine(grayPen, 4f, lineY, lineRight, lineY);
+					grayPen.Dispose();
 				}
 				else
 				{
@@ -1005,9 +1005,9 @@ namespace StyleBuilderUI
 			g.FillPolygon(SystemBrushes.Highlight, points);
 
 			// Draw a line emanating from the arrow
-			Pen clear_pen = new Pen(SystemColors.Highlight, 2);
-			g.DrawLine(clear_pen, thumbnailRect.Left, thumbnailRect.Bottom, thumbnailRect.Right, thumbnailRect.Bottom);
-			clear_pen.Dispose();
+			Pen highlight_pen = new Pen(SystemColors.Highlight, 2);
+			g.DrawLine(highlight_pen, thumbnailRect.Left, thumbnailRect.Bottom, thumbnailRect.Right, thumbnailRect.Bottom);
+			highlight_pen.Dispose();
 		}
 
 		protected void DrawInsertAboveMarker(Rectangle thumbnailRect,
@@ -1031,9 +1031,9 @@ namespace StyleBuilderUI
 			g.FillPolygon(SystemBrushes.Highlight, points);
 
 			// Draw a line emanating from the arrow
-			Pen clear_pen = new Pen(SystemColors.Highlight, 2);
-			g.DrawLine(clear_pen, thumbnailRect.Left, thumbnailRect.Top, thumbnailRect.Right, thumbnailRect.Top);
-			clear_pen.Dispose();
+			Pen highlight_pen = new Pen(SystemColors.Highlight, 2);
+			g.DrawLine(highlight_pen, thumbnailRect.Left, thumbnailRect.Top, thumbnailRect.Right, thumbnailRect.Top);
+			highlight_pen.Dispose();
 		}
 
 		protected void DrawReplaceMarker(Rectangle thumbnailRect,
@@ -1057,9 +1057,9 @@ namespace StyleBuilderUI
 			points[2] = new Point(knobLoc.X - 5, knobLoc.Y - 5);
 			g.FillPolygon(SystemBrushes.Highlight, points);
 
-			Pen clear_pen = new Pen(SystemColors.Highlight, 2);
-			g.DrawRectangle(clear_pen, thumbnailRect);
-			clear_pen.Dispose();
+			Pen highlight_pen = new Pen(SystemColors.Highlight, 2);
+			g.DrawRectangle(highlight_pen, thumbnailRect);
+			highlight_pen.Dispose();
 		}
 
 		protected void DrawCreateNewSetMarker(UInt32 setLength, DrawItemEventArgs e)
@@ -1528,7 +1528,7 @@ namespace StyleBuilderUI
 
 			addStrokeRecord.bitmap = strokeBmp;
 			// With no drop data the collection id is -1 and the name null.
-			addStrokeRecord.img.collectionId = (dropItemData != null) ? dropItemData.get_CollectionId(dropItemIndex) : -1;
+			addStrokeRecord.img.collectionId = (dropItemData != null) ? dropItemData.GetCollectionId(dropItemIndex) : -1;
 			addStrokeRecord.img.imgName = (dropItemData != null) ? dropItemData[dropItemIndex] : null;
 			addStrokeRecord.targetSetStrokeLength = (targetItem != null) ? (int)(targetItem.Length) : -1;
 			addStrokeRecord.targetStrokeId = (targetItem != null) ? (int)(targetItem.id) : -1;

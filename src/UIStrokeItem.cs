@@ -23,7 +23,7 @@ namespace StyleBuilderUI {
             eNoFocus
 		}
 
-		private bool ff;
+		private bool m_showLength;
 		protected FocusType m_focus;
 		protected UInt32 m_id;
 		protected Bitmap m_image;
@@ -60,8 +60,8 @@ namespace StyleBuilderUI {
 		public UInt32 id { get { return m_id; } }
 
 		public bool ShowLength {
-			get { return ff; }
-			set { ff = value; }
+			get { return m_showLength; }
+			set { m_showLength = value; }
 		}
 
 		public bool HasFocus { get { return (m_focus != FocusType.eNoFocus); } }

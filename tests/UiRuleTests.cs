@@ -25,8 +25,8 @@ namespace StyleBuilderUI.Tests
 			read.LoadFromUIntStream(items.SaveToUIntStream());
 
 			Assert.Equal(2, read.NumItems);
-			Assert.Equal(7, read.get_CollectionId(0));
-			Assert.Equal(-2, read.get_CollectionId(1));
+			Assert.Equal(7, read.GetCollectionId(0));
+			Assert.Equal(-2, read.GetCollectionId(1));
 			Assert.Equal("no image", read[1]);
 			Assert.Null(read.GetImageAt(1));
 			Assert.Equal(1u, read.ImportableItemCount);

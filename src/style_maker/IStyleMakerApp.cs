@@ -51,7 +51,7 @@ namespace style_maker
 		object	GetBindingDataSource();
 		#endregion
 		#region System Interface
-		string GetSketchExeUpPath();
+		string GetSketchUpExePath();
 		#endregion
 		#region Image Collection
 		int			GetNumImageCollections();

@@ -269,7 +269,7 @@ namespace style_maker
 			return (cursorID == cHandOpen) ? Cursors.Hand.Handle.ToPointer() : null;
 		}
 
-		public string GetSketchExeUpPath()
+		public string GetSketchUpExePath()
 		{
 			return Path.GetDirectoryName(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
 		}
