@@ -117,7 +117,7 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
         InitializeComponent();
 
         m_focusItemIndex = -1;
-        m_focusHint = 0;
+        m_focusHint = kFocusNone;
         m_mouseDownItemIndex = -1;
 
         // add stroke-draw callback

@@ -46,13 +46,13 @@ namespace StyleBuilderUI
 		protected static int kIconIndexDeleteSet = 1;
 		protected static int kIconIndexCanEraseStroke = 2;
 		protected static int kIconIndexEraseStroke = 3;
-		protected static int kDropActionNone = -1;
-		protected static int kDropActionInsertAtEndOfSet = 0;
-		protected static int kDropActionReplaceTarget = 1;
-		protected static int kDropActionInsertAboveTarget = 2;
-		protected static int kDropActionInsertBelowTarget = 3;
-		protected static int kDropActionInsertNewSet = 4;
-		protected static int kDropActionAnywhere = 5;
+		protected const int kDropActionNone = -1;
+		protected const int kDropActionInsertAtEndOfSet = 0;
+		protected const int kDropActionReplaceTarget = 1;
+		protected const int kDropActionInsertAboveTarget = 2;
+		protected const int kDropActionInsertBelowTarget = 3;
+		protected const int kDropActionInsertNewSet = 4;
+		protected const int kDropActionAnywhere = 5;
 		protected static int kAutoScrollAreaheight = 10;
 		protected static int kAutoScrollDelay = 150;
 		#endregion
@@ -181,7 +181,7 @@ namespace StyleBuilderUI
 
 			m_dragDropStarted = false;
 			m_dragDropTargetIndex = -1;
-			m_dropActionId = -1;
+			m_dropActionId = kDropActionNone;
 
 			//
 			// Initialize events handler
@@ -246,7 +246,7 @@ namespace StyleBuilderUI
             // Rows are at least 18 pixels high and otherwise 4 pixels taller than the stroke,
             // matching the 2 pixel margin used in StrokeList_DrawItem; a 30 pixel stroke gives 34
             // pixel rows.
-            m_strokeListBox.ItemHeight = Math.Max(kMinStrokeItemHeight, strokeWidth + 4);
+            m_strokeListBox.ItemHeight = Math.Max(kMinStrokeItemHeight, strokeWidth + kItemsYMargin);
             m_strokeListBox.HorizontalExtent = 0;
             m_focusItemIndex = -1;
 			m_strokeWidth = strokeWidth;
@@ -283,7 +283,7 @@ namespace StyleBuilderUI
 					{
                         // The separator takes the slot the new item was meant to use, so the
                         // insert index moves down by one.
-                        m_strokeListBox.Items.Insert(newItemIndex, new UIStrokeItem(UIStrokeItem.meType.TYPE_NORMAL_SEPARATOR));
+                        m_strokeListBox.Items.Insert(newItemIndex, new UIStrokeItem(UIStrokeItem.kSpecialItemGroupSeparator));
                         newItemIndex++;
 					}
 				}
@@ -299,7 +299,7 @@ namespace StyleBuilderUI
                     if (!ItemAt(belowItemIndex).IsSeparator &&
                         ItemAt(belowItemIndex).Length != length)
                     {
-                        m_strokeListBox.Items.Insert(belowItemIndex, new UIStrokeItem(UIStrokeItem.meType.TYPE_NORMAL_SEPARATOR));
+                        m_strokeListBox.Items.Insert(belowItemIndex, new UIStrokeItem(UIStrokeItem.kSpecialItemGroupSeparator));
                     }
                 }
 
@@ -623,7 +623,7 @@ namespace StyleBuilderUI
                 UIStrokeItem item = ItemAt(e.Index);
 
 				// Area available for the item content, inside a 2 pixel margin
-				int itemHeight = e.Bounds.Height - 4;
+				int itemHeight = e.Bounds.Height - kItemsYMargin;
 				int itemTop = e.Bounds.Y + 2;
 
 				// Clear the item background
@@ -697,22 +697,20 @@ namespace StyleBuilderUI
 							imageBounds.Left - 2, itemTop, imageBounds.Width + 4, imageBounds.Height);
 						switch (m_dropActionId)
 						{
-							// These case labels are literal copies of the kDropAction values; they
-							// must be kept in step with the constants if those change.
-							case 0: // kDropActionInsertAtEndOfSet:
-							case 3: // kDropActionInsertBelowTarget:
+							case kDropActionInsertAtEndOfSet:
+							case kDropActionInsertBelowTarget:
 							{
 								Rectangle itemRect = e.Bounds;
 								DrawInsertBelowMarker(ghostRect, itemRect, e.Graphics);
 								break;
 							}
-							case 1: // kDropActionReplaceTarget:
+							case kDropActionReplaceTarget:
 							{
 								Rectangle itemRect = e.Bounds;
 								DrawReplaceMarker(ghostRect, itemRect, e.Graphics);
 								break;
 							}
-							case 2: // kDropActionInsertAboveTarget:
+							case kDropActionInsertAboveTarget:
 							{
 								Rectangle itemRect = e.Bounds;
 								DrawInsertAboveMarker(ghostRect, itemRect, e.Graphics);
@@ -1544,28 +1542,26 @@ namespace StyleBuilderUI
 			// Convert from the user interface level to the app level
 			switch (dropActionId)
 			{
-				// The case labels mirror the kDropAction constants by value (0 to 5); renumbering
-				// a constant silently changes which app action is used.
-				case 0: // kDropActionInsertAtEndOfSet:
+				case kDropActionInsertAtEndOfSet:
 					// If the target item is the last one in this set of strokes, insert the
 					// imported images at the end of the set
 					return AddStrokeActionId.eUIAddToSpecificSet;
 
-				case 1: //kDropActionReplaceTarget:
+				case kDropActionReplaceTarget:
 					// If the target item is the one being dragged over, 
 					// replace it with the first image being dropped
 					return AddStrokeActionId.eUIReplaceExistingStroke;
 
-				case 2: // kDropActionInsertAboveTarget:
+				case kDropActionInsertAboveTarget:
 					return AddStrokeActionId.eUIAddBeforeExistingStroke;
 
-				case 3: // kDropActionInsertBelowTarget:
+				case kDropActionInsertBelowTarget:
 					return AddStrokeActionId.eUIAddAfterExistingStroke;
 
-				case 4: // kDropActionInsertNewSet, add to doc and make the set
+				case kDropActionInsertNewSet: // add to doc and make the set
 					return AddStrokeActionId.eUIDefaultAddStrokeToDocument;
 
-				case 5: // find best place
+				case kDropActionAnywhere: // find best place
 					return AddStrokeActionId.eUIFindBestUse;
 
 				// An unknown action asserts in debug builds and falls back to the default document

@@ -35,11 +35,11 @@ namespace StyleBuilderUI
 		private System.Windows.Forms.ToolTip m_toolTip1;
 
 		private System.ComponentModel.IContainer components;
-		protected static int kToolOrbit = 100;
-		protected static int kToolPan = 101;
-		protected static int kToolZoom = 102;
-		protected static int kToolZoomExtent = 103;
-		protected static int kToolToggleShadow = 104;
+		protected const int kToolOrbit = 100;
+		protected const int kToolPan = 101;
+		protected const int kToolZoom = 102;
+		protected const int kToolZoomExtent = 103;
+		protected const int kToolToggleShadow = 104;
 
 		protected SUSketchUpViewer			m_skpViewer;
 		protected SUSkpDocument				m_skpDocument;
@@ -292,19 +292,19 @@ namespace StyleBuilderUI
 
 				switch(tag)
 				{
-				case 100: // kToolOrbit
+				case kToolOrbit:
 					DoSwitchTool( kToolOrbit );
 					break;
-				case 101: // kToolPan
+				case kToolPan:
 					DoSwitchTool( kToolPan );
 					break;
-				case 102: // kToolZoom
+				case kToolZoom:
 					DoSwitchTool( kToolZoom );
 					break;
-				case 103: // kToolZoomExtent
+				case kToolZoomExtent:
 					DoZoomExtents();
 					break;
-				case 104: // kToolToggleShadow
+				case kToolToggleShadow:
 					ToggleShadows();
 					break;
 				default:

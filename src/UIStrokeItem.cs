@@ -9,13 +9,6 @@ namespace StyleBuilderUI {
 		public static UInt32 kSpecialItemGroupSeparator = 1;
 		public static UInt32 kSpecialItemDuplicateSeparator = 2;
 
-		/// <summary>
-		/// Separator kinds, as the ids that the separator constructor takes.
-		/// </summary>
-		public static class meType {
-			public static readonly UInt32 TYPE_NORMAL_SEPARATOR = kSpecialItemGroupSeparator;
-		}
-
 		public enum FocusType {
 			eFocusOnDeleteSet,
 			eFocusOnEraseStroke,
