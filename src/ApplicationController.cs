@@ -41,12 +41,11 @@ namespace StyleBuilderUI
 			DialogResult result;
 
 			// Ask the user if they want to save all the changes in the current style.
-			IStyleMakerApp app_iface = style_maker_app_;
 			// The format string keeps a {0} slot after localization for the document title.
 			string save_q_fmt = MLocalizer.TheLocalizer.LocalizedString("Save changes to {0}?");
 			string title_caption = MLocalizer.TheLocalizer.LocalizedString("Save Style");
 
-			result = MessageBox.Show(String.Format(save_q_fmt, app_iface.GetDocumentTitle()),
+			result = MessageBox.Show(String.Format(save_q_fmt, style_maker_app_.GetDocumentTitle()),
 									 title_caption,
 									 MessageBoxButtons.YesNoCancel,
 									 MessageBoxIcon.Warning);

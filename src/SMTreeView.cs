@@ -190,9 +190,8 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
         if (m_mouseDownFocusHint == kFocusOnExpander) {
             if (index != m_focusItemIndex || focus != m_focusHint) {
                 // redraw prev item since we're not hoving over it - remove the pressed look
-                int mouseDownIndex = m_mouseDownItemIndex;
-                int hilite = ((index == mouseDownIndex) && (focus == kFocusOnExpander)) ? 1 : 0;  // true = turn on highlight
-                SetClickOnExpanderTag(mouseDownIndex, hilite != 0);
+                bool hilite = (index == m_mouseDownItemIndex) && (focus == kFocusOnExpander);  // true = turn on highlight
+                SetClickOnExpanderTag(m_mouseDownItemIndex, hilite);
             }
         }
 
@@ -247,7 +246,6 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
     protected void MouseUp(Object sender, MouseEventArgs e) {
         SMListItem item;
         int curMouseDownIndex;
-        int mouseDownIndex;
         System.Drawing.Point mouseLoc = new System.Drawing.Point(e.X, e.Y);
 
         curMouseDownIndex = GetMouseDownItemIndexFromLoc(mouseLoc);
@@ -258,10 +256,9 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             // we're done with expanding, so clear the tag
             SetClickOnExpanderTag(m_mouseDownItemIndex, false);
 
-            mouseDownIndex = m_mouseDownItemIndex;
-            if (curMouseDownIndex == mouseDownIndex && curFocusHint == kFocusOnExpander) {
+            if (curMouseDownIndex == m_mouseDownItemIndex && curFocusHint == kFocusOnExpander) {
                 // we clicked on the expander, and released on the expander, so toggle expand state
-                ToggleCollectionExpandedState(mouseDownIndex);
+                ToggleCollectionExpandedState(m_mouseDownItemIndex);
             }
         }
 
@@ -333,12 +330,9 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
 
         // draw the text
         System.Drawing.SizeF textSize = e.Graphics.MeasureString(item.Text, item.Font);
-        System.Drawing.Rectangle itemRect = e.Bounds;
-        System.Drawing.Rectangle itemBounds = e.Bounds;
-        double vOffset = ((float)iconheight - textSize.Height) / 2;
-        System.Drawing.PointF textLoc = new PointF(x + itemBounds.Left + 2, (float)((float)itemRect.Top + vOffset));
-        Brush b = Brushes.Black;
-        e.Graphics.DrawString(item.Text, item.Font, b, textLoc);
+        double vOffset = (iconheight - textSize.Height) / 2;
+        System.Drawing.PointF textLoc = new PointF(x + rect.Left + 2, (float)(rect.Top + vOffset));
+        e.Graphics.DrawString(item.Text, item.Font, Brushes.Black, textLoc);
     }
 
     /// <summary>
@@ -568,7 +562,7 @@ public partial class SMTreeView : System.Windows.Forms.UserControl {
             System.Drawing.Rectangle tweakRect = item.Bounds;
             // Centres the text vertically; e.g. a 20 px row with 14 px text gives -3, so the text
             // starts 3 px below the row top.
-            int vOffset = (int)(((float)tweakRect.Height - sz.Height) * -0.5);
+            int vOffset = (int)((tweakRect.Height - sz.Height) * -0.5);
             System.Drawing.Point textLoc = new System.Drawing.Point(displayRect.Left + extraX, displayRect.Top - vOffset);
             System.Drawing.Size textSize = new System.Drawing.Size((int)sz.Width, (int)sz.Height);
             System.Drawing.Rectangle textRect = new System.Drawing.Rectangle(textLoc, textSize);

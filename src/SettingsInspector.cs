@@ -60,7 +60,7 @@ namespace StyleBuilderUI
             // is left unchanged.
             if(sender.GetType() ==  typeof(CheckBox))
             {
-                ((CheckBox) sender).Checked = ((CheckBox) sender).Checked == true ? false: true;
+                ((CheckBox) sender).Checked = !((CheckBox) sender).Checked;
                 Validate();
             }
         }
@@ -84,7 +84,6 @@ namespace StyleBuilderUI
                 ForceValueUpdate(numCtrl);
                 // Note that we need to stall focus transfer until the enclosing container has finished all of its necessary
                 // nudging
-                numCtrl.Parent.Controls.IndexOf(numCtrl);
                 numCtrl.Parent.Controls[0].Focus();
                 numCtrl.Focus();
             }

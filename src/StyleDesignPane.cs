@@ -699,23 +699,14 @@ namespace StyleBuilderUI
 						{
 							case kDropActionInsertAtEndOfSet:
 							case kDropActionInsertBelowTarget:
-							{
-								Rectangle itemRect = e.Bounds;
-								DrawInsertBelowMarker(ghostRect, itemRect, e.Graphics);
+								DrawInsertBelowMarker(ghostRect, e.Bounds, e.Graphics);
 								break;
-							}
 							case kDropActionReplaceTarget:
-							{
-								Rectangle itemRect = e.Bounds;
-								DrawReplaceMarker(ghostRect, itemRect, e.Graphics);
+								DrawReplaceMarker(ghostRect, e.Bounds, e.Graphics);
 								break;
-							}
 							case kDropActionInsertAboveTarget:
-							{
-								Rectangle itemRect = e.Bounds;
-								DrawInsertAboveMarker(ghostRect, itemRect, e.Graphics);
+								DrawInsertAboveMarker(ghostRect, e.Bounds, e.Graphics);
 								break;
-							}
 						}
 					}
 				}
@@ -918,10 +909,9 @@ namespace StyleBuilderUI
 		{
 			// Remove the highlighting we could have added from previous drag-drop
 			// indicator
-			int oldTargetIndex = m_dragDropTargetIndex;
-			if (oldTargetIndex != -1)
+			if (m_dragDropTargetIndex != -1)
 			{
-				RefreshItem(oldTargetIndex);
+				RefreshItem(m_dragDropTargetIndex);
 			}
 
 			// clear the state
@@ -1311,9 +1301,7 @@ namespace StyleBuilderUI
 		/// <param name="actionId"></param>
 		protected void DropDataOntoTarget(IDataObject dropData, int targetIndex, int actionId)
 		{
-			Image tmpImg;
 			Bitmap strokeBmp;
-			string imgName;
 			UInt32[] packedData;
 
 			DragDropImageItem dropItemData = new DragDropImageItem();
@@ -1340,13 +1328,10 @@ namespace StyleBuilderUI
 				for (int i = 0; i < importCount; i++)
 				{
 					// We shouldn't be doing it here but ...
-					bool retVal = dropData.GetDataPresent(DragDropImageItem.meDropFormat);
-					Debug.Assert(retVal == true);
+					Debug.Assert(dropData.GetDataPresent(DragDropImageItem.meDropFormat));
 
 					// Grab a bitmap of the stroke out of the DnD item
-					tmpImg = dropItemData.GetImageAt(i);
-					strokeBmp = tmpImg as Bitmap;
-					imgName = dropItemData[i];
+					strokeBmp = dropItemData.GetImageAt(i) as Bitmap;
 
 					// Prepare and fill in all the info about this stroke boundle and give it to
 					// the application -- it will decide where to stick the stroke.
