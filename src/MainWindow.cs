@@ -10,7 +10,7 @@ namespace StyleBuilderUI
 {
 	/// <summary>
 	/// The main window: the collections tree, the style design pane, the settings inspector and
-	/// the preview pane, with the menus that reach the program's jobs.
+	/// the preview pane, with the File, Edit and Help menus.
 	/// </summary>
 	public class MainWindow : System.Windows.Forms.Form
 	{

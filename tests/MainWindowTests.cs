@@ -89,7 +89,7 @@ namespace StyleBuilderUI.Tests
 	}
 
 	/// <summary>
-	/// The jobs of the main window.
+	/// What the main window does.
 	/// </summary>
 	public class MainWindowTests : ProgramTest
 	{

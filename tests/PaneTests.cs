@@ -10,7 +10,7 @@ using Xunit;
 namespace StyleBuilderUI.Tests
 {
 	/// <summary>
-	/// The jobs of the panes and dialogs, in the program as Main builds it.
+	/// What the panes and dialogs do, in the program as Main builds it.
 	/// </summary>
 	public class PaneTests : ProgramTest
 	{
